@@ -21,9 +21,3 @@ namespace BepInEx
         public void LogWarning(string text) => Console.WriteLine("[Warning] " + text);
     }
 }
-
-// Plugin.cs imports this namespace and uses nothing in it; a namespace needs a type to be seen from another assembly.
-namespace BepInEx.Configuration
-{
-    internal class Unused { }
-}
