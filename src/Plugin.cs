@@ -73,7 +73,7 @@ public class Plugin : BaseUnityPlugin
     {
         // Returning null tells Harmony to suppress the exception, so the patched method returns
         // its default value (null, zero or false) to its caller instead of throwing.
-        if (__exception is System.NullReferenceException) return null;
+        if (__exception is NullReferenceException) return null;
         return __exception;
     }
 }
